@@ -58,8 +58,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Clicks go when it is in the scene, active, holds an enabled Collider2D and is not scaled to
-        /// nothing: OnMouseDown, OnMouseUp and OnMouseUpAsButton go to its behaviours.
+        /// Clicks go: OnMouseDown, OnMouseUp and OnMouseUpAsButton go to its behaviours. False, and no
+        /// click, unless it is in the scene, active, with an enabled Collider2D, and not scaled to nothing.
         /// </summary>
         public static bool Click(GameObject go)
         {
