@@ -84,7 +84,7 @@ public static partial class Scenes
             Sprite("picior_drept", 0.7f, -3.5f), Sprite("hand_stanga", -1.8f, -1), Sprite("hand_dreapta", 1.8f, -1) }.Select(Clickable).ToArray();
         game.robotHead = Sequence("robotHead", 0, 1.5f, new[] { "calm", "angry" });
         game.speechFX = new[] { "cap", "trunchi", "picior", "hand" }.Select(part => Clip("say_" + part)).ToArray();
-        game.reListenButton = Clickable(Sprite("reListenButton", 7, -4));
+        game.reListenButton = ReListenButton();
         return game;
     }
 
@@ -97,7 +97,7 @@ public static partial class Scenes
         game.leftFlowers = Sequences("leftFlower", 2, i => -7 + 3 * i, 2, flowers).Select(Clickable).ToArray();
         game.plantFlowers = Sequences("plantFlower", 3, i => -1 + 3 * i, -2, flowers).Select(Clickable).Select(Hidden).ToArray();
         game.speechFX = (from size in new[] { "mare", "mic" } from kind in kinds from count in new[] { 1, 2, 3 } select Clip($"say_{count}_{kind}_{size}")).ToArray();
-        game.reListenButton = Clickable(Sprite("reListenButton", 7, -4));
+        game.reListenButton = ReListenButton();
         return game;
     }
 
@@ -123,7 +123,7 @@ public static partial class Scenes
         game.flower.setCurrentChildIndex(0);
         game.crito = Sequence("crito", 5, -3, new[] { "calm", "happy" });
         game.speechFX = new[] { "one", "two", "three" }.Select(n => Clip("say_" + n)).ToArray();
-        game.reListenButton = Clickable(Sprite("reListenButton", 7, -4));
+        game.reListenButton = ReListenButton();
         return game;
     }
 
@@ -143,7 +143,7 @@ public static partial class Scenes
         game.fishPrefab.AddComponent<CircleCollider2D>();
         game.fishSpawnPositions = SpawnPositions();
         game.cheerleaderAnimator = Sprite("cheerleader", -7, -4).AddComponent<Animator>();
-        game.reListenButton = Clickable(Sprite("reListenButton", 7, -4));
+        game.reListenButton = ReListenButton();
         return game;
     }
 

@@ -47,12 +47,19 @@ public class Host
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             string command = words.FirstOrDefault();
             if (command == "show" && words.Length == 1) Show().ForEach(Console.WriteLine);
-            else if (command == "click" && words.Length == 2) Console.WriteLine(Find(words[1]) == null ? "no such object: " + words[1] : Click(words[1]) ? "clicked " + words[1] : "cannot click " + words[1]);
+            else if (command == "click" && words.Length == 2) Console.WriteLine(ClickCommand(words[1]));
             else if (command == "mouse" && words.Length == 3 && Number(words[1], out float x) && Number(words[2], out float y)) Mouse(x, y);
             else if (command == "wait" && words.Length == 2 && Number(words[1], out float seconds)) Wait(seconds);
             else if (command != null) Console.WriteLine("unknown command: " + line.Trim());
         }
         if (Result != null) Console.WriteLine("GAME OVER: " + Result);
+    }
+
+    private static string ClickCommand(string path)
+    {
+        GameObject go = Find(path);
+        if (go == null) return "no such object: " + path;
+        return Engine.Click(go) ? "clicked " + path : "cannot click " + path;
     }
 
     private static bool Number(string word, out float value)

@@ -61,6 +61,11 @@ public static partial class Scenes
         return go;
     }
 
+    static GameObject ReListenButton()
+    {
+        return Clickable(Sprite("reListenButton", 7, -4));
+    }
+
     static T Clickable<T>(T target) where T : UnityEngine.Object
     {
         ((target as GameObject) ?? ((Component)(object)target).gameObject).AddComponent<CircleCollider2D>();

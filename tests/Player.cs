@@ -41,6 +41,13 @@ public class Player
 
     public static int Lives => Enumerable.Range(0, 3).Count(i => Shows("lives/life" + i));
 
+    /// <summary>Where the swimming fish nearest to from is among those that fit, if any.</summary>
+    public static Vector3? NearestFish(Vector3 from, Func<GameObject, bool> fits)
+    {
+        return Engine.Objects.Where(go => go.name == "fish(Clone)" && fits(go))
+            .Select(go => (Vector3?)go.transform.position).OrderBy(at => Vector3.Distance(at.Value, from)).FirstOrDefault();
+    }
+
     public static string[] Paths(string name, int count) => Enumerable.Range(0, count).Select(i => name + i).ToArray();
 
     public void Click(string path)

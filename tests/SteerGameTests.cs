@@ -11,9 +11,8 @@ public class FeedSharkTests
     /// <summary>Where the nearest swimming fish is whose colour is (or is not) the dot's.</summary>
     static Vector3? Nearest(bool good)
     {
-        Vector3 shark = Host.Find("shark").transform.position;
-        return Engine.Objects.Where(go => go.name == "fish(Clone)" && (Current(go) == Current("dot")) == good)
-            .Select(go => (Vector3?)go.transform.position).OrderBy(at => Vector3.Distance(at.Value, shark)).FirstOrDefault();
+        string colour = Current("dot");
+        return NearestFish(Host.Find("shark").transform.position, go => (Current(go) == colour) == good);
     }
 
     [Fact]
@@ -47,8 +46,7 @@ public class FishEatingFishTests
     static Vector3? Nearest(bool edible)
     {
         int stage = Sequence("hungryFish").CurrentChildIndex;
-        return Engine.Objects.Where(go => go.name == "fish(Clone)" && (Size(go) <= stage) == edible)
-            .Select(go => (Vector3?)go.transform.position).OrderBy(at => Vector3.Distance(at.Value, HungryFish)).FirstOrDefault();
+        return NearestFish(HungryFish, go => (Size(go) <= stage) == edible);
     }
 
     [Fact]
