@@ -135,9 +135,8 @@ public class AnimalPairs : MainGameScript
         asked++;
         visibleAnimals = animals.Length;
         List<int> indexes = new List<int>();
-        // Example: 6 slots gives j = 0..2, three pairs filling slots 0 to 5; the slot count must
-        // keep j * 2 + 1 inside the array.
-        for (int j=0; j<= animals.Length/3; j++)
+        // Example: 6 slots gives j = 0..2, three pairs filling slots 0 to 5.
+        for (int j=0; j< animals.Length/2; j++)
         {
             int rnd;
             do

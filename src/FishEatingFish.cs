@@ -79,7 +79,7 @@ public class FishEatingFish : MainGameScript
             Debug.Log("GOOD CATCH");
             sManager.Play(goodFXClip);            
             other.transform.DOKill();
-            Instantiate(badEffectPrefab, other.transform.position, Quaternion.identity);
+            Instantiate(goodEffectPrefab, other.transform.position, Quaternion.identity);
             Destroy(other.gameObject);
             // Example: fishToEat 18 adds 1/18 to the bar per catch, so the bar reaches full width
             // after 18.

@@ -97,15 +97,15 @@ public class GrowFlower : MainGameScript
 
 
     /// <summary>
-    /// Clicking a storm cloud undoes one click: it hides itself and reactivates the first hidden
-    /// clickable cloud, and cloudCount drops to match.
+    /// Clicking a storm cloud undoes one click: it hides the last shown storm cloud and reactivates
+    /// the first hidden clickable cloud, and cloudCount drops to match.
     /// </summary>
     private void StormCloudClicked(GameObject target, MouseEventType type)
     {        
         if (type == MouseEventType.CLICKED && canClick)
         {
             sManager.Play(clickFXClip);
-            target.SetActive(false);
+            clouds[cloudCount].gameObject.SetActive(false);
             cloudsToClick[GetFirstHiddenCloud()].gameObject.SetActive(true);
             cloudCount--;
         }

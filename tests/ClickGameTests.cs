@@ -7,20 +7,39 @@ public class AnimalPairsTests
 {
     static readonly string[] Slots = Paths("animal", 6);
 
-    [Fact]
-    public void MatchingEveryAnimalToItsSilhouetteForFiveRoundsWins()
+    static AnimalPairsTests()
     {
-        var p = new Player("AnimalPairs");
+        // The same scene with two more slots, copies of the first, on the right.
+        Scenes.Games["AnimalPairs with 8 slots"] = () =>
+        {
+            var game = (AnimalPairs)Scenes.Games["AnimalPairs"]();
+            game.animals = game.animals.Concat(new[] { 6, 7 }.Select(i =>
+            {
+                var slot = Object.Instantiate(game.animals[0], new Vector3(-5 + 2 * i, 0, 0), Quaternion.identity);
+                slot.name = "animal" + i;
+                return slot;
+            })).ToArray();
+            return game;
+        };
+    }
+
+    [Theory]
+    [InlineData("AnimalPairs", 6)]
+    [InlineData("AnimalPairs with 8 slots", 8)]
+    public void MatchingEveryAnimalToItsSilhouetteForFiveRoundsWins(string scene, int slotCount)
+    {
+        var p = new Player(scene);
+        string[] slots = Paths("animal", slotCount);
         for (int round = 1; round <= 5; round++)
         {
-            string[] animals = Slots.Where(s => ColourOf(s) != Color.black).ToArray();
-            Assert.Equal(3, animals.Length);
+            string[] animals = slots.Where(s => ColourOf(s) != Color.black).ToArray();
+            Assert.Equal(slotCount / 2, animals.Length);
             foreach (string animal in animals)
             {
                 p.Click(animal);
-                p.Click(Slots.Single(s => Shows(s) && ColourOf(s) == Color.black && Current(s) == Current(animal)));
+                p.Click(slots.Single(s => Shows(s) && ColourOf(s) == Color.black && Current(s) == Current(animal)));
             }
-            Assert.DoesNotContain(Slots, Shows);
+            Assert.DoesNotContain(slots, Shows);
             p.Wait(1.1f);
         }
         Assert.Equal("won", p.Result);

@@ -119,18 +119,24 @@ public class GrowFlowerTests
     public void ARainCloudUndoesAClickAndRelistenWaitsForThePrompt()
     {
         var p = new Player("GrowFlower");
-        if (Asked(p) == 1)
+        while (Asked(p) < 3)
         {
-            p.Click("cloud0");
+            for (int i = 0; i < Asked(p); i++) p.Click("cloud" + i);
             p.Wait(2.1f);
         }
         p.Relisten();
         p.Click("cloud0");
+        p.Click("cloud1");
         p.Click("rainCloud0");
         Assert.True(Shows("cloud0"));
+        Assert.True(Shows("rainCloud0"));
+        Assert.False(Shows("rainCloud1"));
+        p.Click("rainCloud0");
+        Assert.True(Shows("cloud1"));
         Assert.False(Shows("rainCloud0"));
         Assert.Equal("calm", Current("crito"));
         for (int i = 0; i < Asked(p); i++) p.Click("cloud" + i);
         Assert.Equal("happy", Current("crito"));
+        Assert.Equal(Asked(p), Paths("rainCloud", 3).Count(Shows));
     }
 }
