@@ -1,7 +1,5 @@
 using EduUtils.Events;
 using EduUtils.GameUtil;
-using EduUtils.Events;
-using EduUtils.GameUtil;
 using EduUtils.Interface;
 using EduUtils.Scene;
 using EduUtils.Sound;
