@@ -182,9 +182,9 @@ public class AnimalPairs : MainGameScript
         {
             int j = rnd2.Next(i + 1);
 
-            int index = (int)animals[i].CurrentChildIndex;
+            int index = animals[i].CurrentChildIndex;
             Color color = animals[i].CurrentChild.GetComponent<SpriteRenderer>().color;
-            animals[i].setCurrentChildIndex((int)animals[j].CurrentChildIndex);
+            animals[i].setCurrentChildIndex(animals[j].CurrentChildIndex);
             animals[i].CurrentChild.GetComponent<SpriteRenderer>().color = animals[j].CurrentChild.GetComponent<SpriteRenderer>().color;
             animals[j].setCurrentChildIndex(index);
             animals[j].CurrentChild.GetComponent<SpriteRenderer>().color = color;

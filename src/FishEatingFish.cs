@@ -57,7 +57,7 @@ public class FishEatingFish : MainGameScript
         }
         // Sizes come from child names like "x_3"; a number above the hungry fish's current stage
         // counts as a bigger fish.
-        if (int.Parse(other.gameObject.GetComponent<ObjectSequence>().CurrentChild.name.Split('_')[1]) > (int)hungryFish.CurrentChildIndex)
+        if (int.Parse(other.gameObject.GetComponent<ObjectSequence>().CurrentChild.name.Split('_')[1]) > hungryFish.CurrentChildIndex)
         {
             canClick = false;
             Debug.Log("SCARED BY BIG FISH");

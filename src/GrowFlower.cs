@@ -190,7 +190,7 @@ public class GrowFlower : MainGameScript
 
         // Example: with 4 stages and the sequence at 2, this moves to 3, which is the last, so the
         // end-of-game branch runs instead of a new question.
-        int childIndex = (int)flowerSequences[goodFlowerIndex].CurrentChildIndex;
+        int childIndex = flowerSequences[goodFlowerIndex].CurrentChildIndex;
         if (childIndex < flowerSequences[goodFlowerIndex].children.Length-1)
         {
             childIndex++;

@@ -58,7 +58,7 @@ public class PlantFlowers : MainGameScript
         reListenButton.GetOrAddComponent<MouseEventSystem>().MouseEvent += ReListenButtonClicked;
         // Each flower kind takes two children (one per size), so kinds run 0 to children/2 - 1;
         // with 8 children that is 0..3.
-        rndFlower = new Randomizer(0, (int)(leftFlowers[0].children.Length / 2) - 1);
+        rndFlower = new Randomizer(0, leftFlowers[0].children.Length / 2 - 1);
         // Counts asked for are 1 to 3, matching the three clips per flower kind in speechFX.
         rndNumber = new Randomizer(1, 3);
         putQ();
@@ -139,7 +139,7 @@ public class PlantFlowers : MainGameScript
                 // Must run before the new flower is activated; the first inactive slot is the one
                 // being filled.
                 int emptyIndex = GetEmptySpaceIndex();
-                plantFlowers[emptyIndex].setCurrentChildIndex((int)target.GetComponent<ObjectSequence>().CurrentChildIndex);
+                plantFlowers[emptyIndex].setCurrentChildIndex(target.GetComponent<ObjectSequence>().CurrentChildIndex);
                 plantFlowers[emptyIndex].gameObject.SetActive(true);
                 CheckForWin();
             }
