@@ -63,10 +63,10 @@ public class AmobaeUniter : MainGameScript
         {
             if (canClick)
             {
-                ObjectSequence tempOs = target.GetComponent<ObjectSequence>();
+                ObjectSequence targetCreature = target.GetComponent<ObjectSequence>();
                 if (clickedCreature == null)
                 {
-                    clickedCreature = tempOs;
+                    clickedCreature = targetCreature;
                     SpriteRenderer spriteRendererS = clickedCreature.CurrentChild.GetComponent<SpriteRenderer>();
                     spriteRendererS.color = new Color(spriteRendererS.color.r, spriteRendererS.color.g, spriteRendererS.color.b, 0.7f);
                     sManager.Play(clickFXClip);
@@ -85,13 +85,13 @@ public class AmobaeUniter : MainGameScript
                     {
                         // Colours match by child name, so two children with the same name count as
                         // the same colour.
-                        if (clickedCreature.CurrentChild.name == tempOs.CurrentChild.name)
+                        if (clickedCreature.CurrentChild.name == targetCreature.CurrentChild.name)
                         {
                             Debug.Log("MATCH FOUND");
                             sManager.Play(goodFXClip);
                             SpriteRenderer spriteRendererS = clickedCreature.CurrentChild.GetComponent<SpriteRenderer>();
                             spriteRendererS.color = new Color(spriteRendererS.color.r, spriteRendererS.color.g, spriteRendererS.color.b, .5f);
-                            SpriteRenderer spriteRendererT =tempOs.CurrentChild.GetComponent<SpriteRenderer>();
+                            SpriteRenderer spriteRendererT =targetCreature.CurrentChild.GetComponent<SpriteRenderer>();
                             spriteRendererT.color = new Color(spriteRendererT.color.r, spriteRendererT.color.g, spriteRendererT.color.b, .5f);
 
                             Vector3 posA = clickedCreature.transform.position;
@@ -103,8 +103,7 @@ public class AmobaeUniter : MainGameScript
                             do
                             {
                                 multiplicator += 0.5f;
-                                Vector3 temp = LerpByDistance(posA, posB, multiplicator);
-                                GameObject dot = Instantiate(dotPrefab, temp, Quaternion.identity);
+                                GameObject dot = Instantiate(dotPrefab, LerpByDistance(posA, posB, multiplicator), Quaternion.identity);
                                 dot.transform.LookAt2D(posB);
                                 dots.Add(dot);
                             } while (Vector3.Distance(LerpByDistance(posA, posB, multiplicator), posB)>0.5f);
@@ -116,16 +115,13 @@ public class AmobaeUniter : MainGameScript
                             clickedCreature.gameObject.GetComponent<CircleCollider2D>().enabled = false;
                             var clickedIndex = System.Array.IndexOf(creatures, clickedCreature);
                             creatureFaces[clickedIndex].setCurrentChildIndex(1);
-                            var tempIndex = System.Array.IndexOf(creatures, tempOs);
-                            creatureFaces[tempIndex].setCurrentChildIndex(1);
+                            var targetIndex = System.Array.IndexOf(creatures, targetCreature);
+                            creatureFaces[targetIndex].setCurrentChildIndex(1);
 
                             Instantiate(goodEffectPrefab, clickedCreature.transform.position, Quaternion.identity);
                             Instantiate(goodEffectPrefab, target.transform.position, Quaternion.identity);
 
-                            // Copied before clickedCreature is cleared below, so the coroutine
-                            // still has the first creature.
-                            ObjectSequence ttempOs = clickedCreature;
-                            StartCoroutine(HideCreatures(dots,spriteRendererS,spriteRendererT,ttempOs.gameObject, clickedIndex, target, tempIndex, 1.5f));
+                            StartCoroutine(HideCreatures(dots,spriteRendererS,spriteRendererT,clickedCreature.gameObject, clickedIndex, target, targetIndex, 1.5f));
                             clickedCreature = null;
                         }
                         else
@@ -156,14 +152,14 @@ public class AmobaeUniter : MainGameScript
         return x * Vector3.Normalize(B - A) + A;
     }
 
-    IEnumerator HideCreatures(List<GameObject> dots,  SpriteRenderer clickedCreatureRenderer, SpriteRenderer targetRenderer, GameObject tempClicked, int clickedIndex, GameObject target, int targetIndex, float waitTime)
+    IEnumerator HideCreatures(List<GameObject> dots,  SpriteRenderer clickedCreatureRenderer, SpriteRenderer targetRenderer, GameObject clicked, int clickedIndex, GameObject target, int targetIndex, float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
         foreach (GameObject go in dots) Destroy(go);
         dots.Clear();
-        tempClicked.SetActive(false);
+        clicked.SetActive(false);
         creatureFaces[clickedIndex].setCurrentChildIndex(0);
-        tempClicked.GetComponent<CircleCollider2D>().enabled = true;
+        clicked.GetComponent<CircleCollider2D>().enabled = true;
         target.SetActive(false);
         creatureFaces[targetIndex].setCurrentChildIndex(0);
         target.GetComponent<CircleCollider2D>().enabled = true;
@@ -249,12 +245,11 @@ public class AmobaeUniter : MainGameScript
     }
     void StartMonsterMove(int startPos)
     {
-        int randIndex = startPos;
         // Start 0 runs to point 3 and start 1 runs to point 2; on finishing, the monster restarts
         // from the other side, so it crosses back and forth until DOKill.
-        int secondIndex = randIndex == 0 ? 3 : 2;
-        monster.transform.position = monsterMovePositions[randIndex].position;
-        monster.transform.DOMove(monsterMovePositions[secondIndex].position, monsterMoveSpeed).SetEase(Ease.Linear).OnComplete(() => StartMonsterMove(randIndex == 0 ? 1 : 0));
+        int secondIndex = startPos == 0 ? 3 : 2;
+        monster.transform.position = monsterMovePositions[startPos].position;
+        monster.transform.DOMove(monsterMovePositions[secondIndex].position, monsterMoveSpeed).SetEase(Ease.Linear).OnComplete(() => StartMonsterMove(startPos == 0 ? 1 : 0));
     }
 
     Vector3 GetNewPosition()
