@@ -26,10 +26,8 @@ public class HungryFishController : MonoBehaviour
 
         if(thisTransform.position.x == mousePosition.x && isFlipped)
         {
-            {
-                isFlipped = false;
-                thisTransform.localScale = new Vector3(1, 1, 1);
-            }
+            isFlipped = false;
+            thisTransform.localScale = new Vector3(1, 1, 1);
         }
         else if (thisTransform.position.x > mousePosition.x && !isFlipped)
         {         
