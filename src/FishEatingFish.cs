@@ -41,8 +41,8 @@ public class FishEatingFish : MainGameScript
         sManager.Play(bgClip).loop = true;
 
         hungryFish.gameObject.GetOrAddComponent<ColliderEventSystem>().TriggerEntered += HungryFishEntered;
-        // Spawned fish take one of ten sizes, so the fish prefab's sequence needs that many
-        // children.
+        // Spawned fish take one of eleven child indices, 0 to 10, so the fish prefab's sequence
+        // needs that many children.
         rndFish = new Randomizer(0, 10);
         rndPosition = new Randomizer(fishSpawnPositions);
         timeCalc = new TimeCalculator(1, timeCalcSpeed);
