@@ -61,12 +61,12 @@ public class Player
     public void Relisten()
     {
         string prompt = "say_" + Said;
-        int heard = SoundsHeard(prompt);
+        int before = SoundsHeard(prompt);
         Click("reListenButton");
-        Assert.Equal(heard, SoundsHeard(prompt));
+        Assert.Equal(before, SoundsHeard(prompt));
         Wait(1.1f);
         Click("reListenButton");
-        Assert.Equal(heard + 1, SoundsHeard(prompt));
+        Assert.Equal(before + 1, SoundsHeard(prompt));
     }
 
     /// <summary>Steers with the mouse towards where target is, a moment at a time, until done says so.</summary>
