@@ -23,7 +23,7 @@ public static partial class Scenes
         game.poofEffectPrefab = Effect("poofEffect");
         game.creatures = Sequences("creature", 6, i => -5 + 2 * i, 0, Colours).Select(Clickable).ToArray();
         game.creatureFaces = game.creatures.Select(c => Sequence("face", c.transform.position.x, 0, new[] { "calm", "happy" })).ToArray();
-        for (int i = 0; i < 6; i++) game.creatureFaces[i].transform.parent = game.creatures[i].transform;
+        for (int i = 0; i < game.creatures.Length; i++) game.creatureFaces[i].transform.parent = game.creatures[i].transform;
         game.monster = Sprite("monster", -10, -4.5f);
         game.monsterMovePositions = new[] { Point("monsterStart0", -10, -4.5f), Point("monsterStart1", 10, -4.5f), Point("monsterEnd2", -10, -4.5f), Point("monsterEnd3", 10, -4.5f) };
         game.dotPrefab = Prefab(Sprite("dot", 0, 0));

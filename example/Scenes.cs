@@ -30,7 +30,7 @@ public static partial class Scenes
     static readonly string[] Animals = { "cat", "dog", "cow", "horse", "pig", "sheep" };
     static readonly string[] Colours = { "red", "yellow", "blue", "green" };
 
-    /// <summary>The game's script on an object of its own, its clips named fields wired to clips of those names.</summary>
+    /// <summary>The game's script on an object of its own, each field named in clips wired to a clip of that name.</summary>
     static T Game<T>(params string[] clips) where T : MainGameScript, new()
     {
         new GameObject("Main Camera").AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);

@@ -58,8 +58,9 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Clicks go: OnMouseDown, OnMouseUp and OnMouseUpAsButton go to its behaviours. False, and no
-        /// click, unless it is in the scene, active, with an enabled Collider2D, and not scaled to nothing.
+        /// Clicks the object: OnMouseDown, OnMouseUp and OnMouseUpAsButton go to its behaviours. False,
+        /// and no click, unless it is in the scene, active, with an enabled Collider2D, and not scaled to
+        /// nothing.
         /// </summary>
         public static bool Click(GameObject go)
         {
